@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Data.OleDb;
 using System.Drawing;
+using System.Linq;
 using System.Resources;
 using System.Windows.Forms;
 
@@ -148,6 +149,8 @@ namespace LegendEditor
 
             var n = dataGridView1.SelectedCells[0].RowIndex;
             LegendEditorDlg.legType.lable = dataGridView1.Rows[n].Cells[ "legtype" ].Value.ToString();
+            LegendEditorDlg.legType.cod = Enum.GetValues( typeof( LegendEditorDlg.LegType ) ).Cast<LegendEditorDlg.LegType>()
+                .Last( t => LegendEditorUtils.GetTypeLable( ref rm, t.ToString() ) == LegendEditorDlg.legType.lable );
             LegendEditorDlg.m_precision 
                 = (int)dataGridView1.Rows[n].Cells[ "precision" ].Value; 
 
