@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace LegendEditor.Tests
@@ -37,11 +38,11 @@ namespace LegendEditor.Tests
                 cmd.ExecuteNonQuery();
         }
 
-        protected DataTable Query(string sql)
+        protected string[] Rows(string sql)
         {
             DataTable table = new DataTable();
             new OleDbDataAdapter(sql, con).Fill(table);
-            return table;
+            return table.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)).ToArray();
         }
 
         /// <summary>

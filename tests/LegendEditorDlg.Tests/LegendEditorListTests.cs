@@ -39,9 +39,6 @@ namespace LegendEditor.Tests
             grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["legname"].Value == legend).Cells[0];
         }
 
-        private string[] Rows(string sql) =>
-            Query(sql).Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)).ToArray();
-
         [Fact]
         public void ListShowsNameTypeLabelAndPrecisionAndSearchKeepsNamesThatBeginWithTheText()
         {
@@ -86,13 +83,10 @@ namespace LegendEditor.Tests
                 LegendEditorDlg.m_Language = null;
             }
 
-            string[] expected = { "1|255,0,0|-Infinity|1.5|basso|1", "2|0,0,255|1.5|Infinity|alto|3" };
-            foreach (string table in new[] { "dtLegend", "dtLegendBAK" })
-            {
-                Assert.Equal(expected.Select(r => r.Substring(0, r.LastIndexOf('|'))), LegendEditorDlg.dsLegend.Tables[table].Rows
-                    .Cast<DataRow>().Select(r => string.Join("|", r.ItemArray.Take(5).Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)))));
-            }
-            Assert.Equal(new[] { 1, 3 }, LegendEditorDlg.dsLegend.Tables["dtLegend"].Rows.Cast<DataRow>().Select(r => (int)r["number"]));
+            Func<string, string[]> loaded = table => LegendEditorDlg.dsLegend.Tables[table].Rows.Cast<DataRow>()
+                .Select(r => string.Join("|", r.ItemArray.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)))).ToArray();
+            Assert.Equal(new[] { "1|255,0,0|-Infinity|1.5|basso|1", "2|0,0,255|1.5|Infinity|alto|3" }, loaded("dtLegend"));
+            Assert.Equal(new[] { "1|255,0,0|-Infinity|1.5|basso|0", "2|0,0,255|1.5|Infinity|alto|0" }, loaded("dtLegendBAK"));
             Assert.Equal("Alfa", LegendEditorDlg.LegendName);
             Assert.Equal(2, LegendEditorDlg.m_precision);
             Assert.Equal("Quantili", LegendEditorDlg.legType.lable);
@@ -136,7 +130,7 @@ namespace LegendEditor.Tests
                 Type(form, "Alfa");
                 Assert.Equal(new[] { "Sovrascrivi legenda" }, Answer(() => Click(form, "button2_save"), DialogResult.No));
                 Assert.Equal(new[] { "Alfa|Quantile|2" }, Rows("SELECT * FROM Legend2 WHERE legname = 'Alfa'"));
-                Assert.Equal(2, Query("SELECT * FROM LegendRow2 WHERE name = 'Alfa'").Rows.Count);
+                Assert.Equal(2, Rows("SELECT * FROM LegendRow2 WHERE name = 'Alfa'").Length);
 
                 Assert.Equal(new[] { "Sovrascrivi legenda", "" },
                     Answer(() => Click(form, "button2_save"), DialogResult.Yes, DialogResult.OK));

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -35,7 +34,7 @@ namespace LegendEditor.Tests
             Assert.True(LegendEditorUtils.WriteLegendRow(ref legend, con, "LegendRowLast2", "prima"));
             Assert.True(LegendEditorUtils.ClearTable(ref c, "LegendRowLast2"));
             Assert.True(LegendEditorUtils.WriteLegendRow(ref legend, con, "LegendRowLast2", "ultima"));
-            Assert.Equal(new object[] { "ultima", "ultima" }, Query("SELECT name FROM LegendRowLast2").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(new[] { "ultima", "ultima" }, Rows("SELECT name FROM LegendRowLast2"));
 
             Exec("CREATE TABLE Dati (val DOUBLE, Prog INT)");
             Exec("INSERT INTO Dati VALUES (5, NULL), (10, NULL), (15, NULL), (25, NULL)");
@@ -44,7 +43,7 @@ namespace LegendEditor.Tests
                 LegendEditorDlg.legType.cod = type;
                 Exec("UPDATE Dati SET Prog = NULL");
                 LegendEditorUtils.UpdateProg(ref legend, "Dati", "val", ref c);
-                return string.Join(",", Query("SELECT Prog FROM Dati ORDER BY val").Rows.Cast<DataRow>().Select(r => r[0]));
+                return string.Join(",", Rows("SELECT Prog FROM Dati ORDER BY val"));
             };
             Assert.Equal("1,2,2,-1", apply(LegendEditorDlg.LegType.Quantile));
             Assert.Equal("-1,2,-1,-1", apply(LegendEditorDlg.LegType.Unique));
