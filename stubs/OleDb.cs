@@ -37,12 +37,7 @@ namespace LegendEditor
 
         public void Open()
         {
-            OleDbCommand.Run(() => sqlite.Open());
-        }
-
-        public void Close()
-        {
-            sqlite.Close();
+            OleDbCommand.Run(() => { sqlite.Open(); return 0; });
         }
 
         public void Dispose()
@@ -161,11 +156,6 @@ namespace LegendEditor
             {
                 throw new OleDbException(e.Message, e);
             }
-        }
-
-        internal static void Run(Action call)
-        {
-            Run(() => { call(); return 0; });
         }
     }
 
