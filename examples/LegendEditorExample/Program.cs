@@ -28,7 +28,7 @@ namespace LegendEditor
                     .Fill(LegendEditorDlg.dsLegend.Tables["dtLegend"]);
 
                 int mode = args.Length > 3 ? int.Parse(args[3]) : 0;
-                while (new LegendEditorList(con, mode).ShowDialog() == DialogResult.OK)
+                while (ShowList(con, mode) == DialogResult.OK)
                 {
                     Console.WriteLine($"{LegendEditorDlg.LegendName}: {LegendEditorDlg.legType.lable} ({LegendEditorDlg.legType.cod}), precision {LegendEditorDlg.m_precision}");
                     foreach (DataRow row in LegendEditorDlg.dsLegend.Tables["dtLegend"].Rows)
@@ -36,6 +36,12 @@ namespace LegendEditor
                 }
             }
             return 0;
+        }
+
+        private static DialogResult ShowList(OleDbConnection con, int mode)
+        {
+            using (LegendEditorList list = new LegendEditorList(con, mode))
+                return list.ShowDialog();
         }
     }
 }

@@ -115,8 +115,8 @@ namespace LegendEditor
         {
             Color col;
             int fragment;
-            int[] lstChannels = str.Split(',').Select(sFragment => int.TryParse(sFragment, out fragment) ? fragment : fragment).ToArray();
-            lstChannels = lstChannels.Where(val => val >= 0 && val <= 255).ToArray();
+            int[] lstChannels = str.Split(',').Select(sFragment => int.TryParse(sFragment, out fragment) ? fragment : -1).ToArray();
+            lstChannels = lstChannels.All(val => val >= 0 && val <= 255) ? lstChannels : null;
             switch (lstChannels?.Length) 
             {
                 case 3:

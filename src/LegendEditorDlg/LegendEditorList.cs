@@ -124,11 +124,21 @@ namespace LegendEditor
 
         private void dataGridView1_DoubleClick( object sender, DataGridViewCellEventArgs e )
         {
+            if( dataGridView1.SelectedCells.Count == 0 )
+            {
+                return;
+            }
+
             textBox1.Text = GetSelectedLegendName();
         }
 
         private void button1Load_Click( object sender, EventArgs e )
         {
+            if( dataGridView1.SelectedCells.Count == 0 )
+            {
+                return;
+            }
+
             // Richiede la legenda
             var name = GetSelectedLegendName();
 
@@ -145,6 +155,7 @@ namespace LegendEditor
             {
                 MessageBox.Show( String.Format( rm.GetString( "msg_LoadErr" ), err ),
                                  "Errore", MessageBoxButtons.OK, MessageBoxIcon.Warning );
+                return;
             }
 
             var n = dataGridView1.SelectedCells[0].RowIndex;
@@ -187,6 +198,11 @@ namespace LegendEditor
 
         private void button3Delete_Click( object sender, EventArgs e )
         {
+            if( dataGridView1.SelectedCells.Count == 0 )
+            {
+                return;
+            }
+
             // Richiede la legenda
             var name = GetSelectedLegendName();
 
@@ -227,6 +243,11 @@ namespace LegendEditor
             {
                 DialogResult = DialogResult.Cancel;
                 Close();
+                return;
+            }
+
+            if( dataGridView1.SelectedCells.Count == 0 )
+            {
                 return;
             }
 
@@ -309,6 +330,11 @@ namespace LegendEditor
 
         private bool RenameLegend()
         {
+            if( dataGridView1.SelectedCells.Count == 0 )
+            {
+                return false;
+            }
+
             // Richiedo la legenda
             var name = GetSelectedLegendName();
 
@@ -390,7 +416,10 @@ namespace LegendEditor
                 }
 
                 // Nel caso procedo alla cancellazione					      
-                DeleteLegend( ref legName );
+                if( !DeleteLegend( ref legName ) )
+                {
+                    return false;
+                }
             }
 
             var dt = LegendEditorDlg.dsLegend.Tables[ 0 ];
@@ -415,7 +444,10 @@ namespace LegendEditor
                 }
 
                 // Salvo le Legend row correnti
-                LegendEditorUtils.WriteLegendRow( ref dt, con, legRowTab, legName );
+                if( !LegendEditorUtils.WriteLegendRow( ref dt, con, legRowTab, legName ) )
+                {
+                    return false;
+                }
             }
             catch( OleDbException e )
             {

@@ -50,6 +50,10 @@ namespace LegendEditor.Tests
 
                 Type(form, "Alf");
                 Assert.Equal(new[] { "Alfa|Quantili|2", "Alfabeto|Personalizzata|1" }, shown());
+
+                Type(form, "Zeta");
+                Assert.Empty(Answer(() => { Click(form, "button1_load"); Click(form, "button3_delete"); Click(form, "button5_rename"); }));
+                Assert.Empty(shown());
             }
         }
 
@@ -72,6 +76,11 @@ namespace LegendEditor.Tests
                 using (LegendEditorList form = Open())
                 {
                     Select(form, "Alfa");
+                    Exec("ALTER TABLE LegendRow2 RENAME TO LegendRowOld");
+                    Assert.Equal(new[] { "Carica legenda", "Errore" }, Answer(() => Click(form, "button1_load"), DialogResult.Yes, DialogResult.OK));
+                    Assert.Equal(DialogResult.None, form.DialogResult);
+                    Exec("ALTER TABLE LegendRowOld RENAME TO LegendRow2");
+
                     Assert.Equal(new[] { "Carica legenda" }, Answer(() => Click(form, "button1_load"), DialogResult.Yes));
                     Assert.Equal(DialogResult.OK, form.DialogResult);
                 }
