@@ -356,11 +356,11 @@ namespace LegendEditor
                     comm.Connection = con;
                     comm.CommandType = CommandType.Text;
                     comm.CommandText =
-                        $"UPDATE Legend2 SET [legname] = @oldName" +
-                        " WHERE [legname] = @newName";
+                        $"UPDATE Legend2 SET [legname] = @newName" +
+                        " WHERE [legname] = @oldName";
 
-                    comm.Parameters.Add( new OleDbParameter( "@oldName", OleDbType.VarChar ) ).Value = newName;
-                    comm.Parameters.Add( new OleDbParameter( "@newName", OleDbType.VarChar ) ).Value = name;
+                    comm.Parameters.Add( new OleDbParameter( "@newName", OleDbType.VarChar ) ).Value = newName;
+                    comm.Parameters.Add( new OleDbParameter( "@oldName", OleDbType.VarChar ) ).Value = name;
 
                     comm.ExecuteNonQuery();
                 }
@@ -379,11 +379,11 @@ namespace LegendEditor
                     comm.Connection = con;
                     comm.CommandType = CommandType.Text;
                     comm.CommandText =
-                        $"UPDATE LegendRow2 SET [name] = @oldName" +
-                        " WHERE [name] = @newName";
+                        $"UPDATE LegendRow2 SET [name] = @newName" +
+                        " WHERE [name] = @oldName";
 
-                    comm.Parameters.Add( new OleDbParameter( "@oldName", OleDbType.VarChar ) ).Value = newName;
-                    comm.Parameters.Add( new OleDbParameter( "@newName", OleDbType.VarChar ) ).Value = name;
+                    comm.Parameters.Add( new OleDbParameter( "@newName", OleDbType.VarChar ) ).Value = newName;
+                    comm.Parameters.Add( new OleDbParameter( "@oldName", OleDbType.VarChar ) ).Value = name;
 
                     comm.ExecuteNonQuery();
                 }
