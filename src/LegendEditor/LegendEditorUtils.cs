@@ -215,8 +215,8 @@ namespace LegendEditor
             try
             {
                 queryUpdProg = string.Format($"UPDATE [{tn}] SET Prog = -1 WHERE Prog IS NULL");
-                using (OleDbCommand provRelC = new OleDbCommand(queryUpdProg, con))
-                    provRelC.ExecuteNonQuery();
+                using (OleDbCommand nullProgCommand = new OleDbCommand(queryUpdProg, con))
+                    nullProgCommand.ExecuteNonQuery();
             }
             catch (Exception e)
             {
